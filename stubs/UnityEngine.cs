@@ -23,7 +23,7 @@ namespace UnityEngine
         /// <summary>Destroys all that is left of a run before, then loads scene 0 through the host's builder.</summary>
         public static void Start(Action<int> sceneBuilder)
         {
-            foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToArray()) Object.Destroy(o);
+            objects.ForEach(o => o.keep = false);
             everyFrame.Clear();
             frame = 0;
             quit = false;
