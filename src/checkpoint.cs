@@ -34,7 +34,7 @@ public class checkpoint : MonoBehaviour
    private void PlayerCheckpoint(){
 
          //check conditions to accept player hits other
-        if (Lap.Instance.PlayerCurrentCheckpoint < Lap.Instance.checkpoints.Length)
+        if (Lap.Instance.PlayerCurrentCheckpoint < Lap.Instance.checkpoints.Length && transform == Lap.Instance.checkpoints[Lap.Instance.PlayerCurrentCheckpoint])
         {
             AudioManager.Instance.Checkpoint_SFX();
 
@@ -143,6 +143,7 @@ public class checkpoint : MonoBehaviour
         if (Lap.Instance.AiOneCurrentCheckpoint < Lap.Instance.checkpoints.Length && unreliableCheckpoint != 7)
         {
             // If correct checkpoint, add to score and move on to next one.
+            if (transform == Lap.Instance.checkpoints[Lap.Instance.AiOneCurrentCheckpoint])
             {
 
                 Lap.Instance.AiOneCurrentCheckpoint++;
@@ -184,6 +185,7 @@ public class checkpoint : MonoBehaviour
         if (Lap.Instance.AiTwoCurrentCheckpoint < Lap.Instance.checkpoints.Length && unreliableCheckpoint != 5)
         {
             // If correct checkpoint, add to score and move on to next one.
+            if (transform == Lap.Instance.checkpoints[Lap.Instance.AiTwoCurrentCheckpoint])
             {
 
                 Lap.Instance.AiTwoCurrentCheckpoint++;
@@ -226,6 +228,7 @@ public class checkpoint : MonoBehaviour
         if (Lap.Instance.AiThreeCurrentCheckpoint < Lap.Instance.checkpoints.Length && unreliableCheckpoint != 5)
         {
             // If correct checkpoint, add to score and move on to next one.
+            if (transform == Lap.Instance.checkpoints[Lap.Instance.AiThreeCurrentCheckpoint])
             {
 
                 Lap.Instance.AiThreeCurrentCheckpoint++;

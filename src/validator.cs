@@ -24,7 +24,7 @@ public class validator : MonoBehaviour
       private void PlayerValidation(){
    
           // First, check that we've not reached the end yet.
-        if (Lap.Instance.PlayerCurrentValidator < Lap.Instance.validators.Length)
+        if (Lap.Instance.PlayerCurrentValidator < Lap.Instance.validators.Length && transform == Lap.Instance.validators[Lap.Instance.PlayerCurrentValidator])
         {
 
             // If yes, add our progress

@@ -223,7 +223,8 @@ public class GameTests : IDisposable
     public void Job10_CheckpointsScoreAndAFirstFinishOpensTheNextTrack()
     {
         StartRace();
-        Play("cross checkpoint 0 PlayerCheck");
+        // Back through the same checkpoint, or one out of order, counts nothing.
+        Play("cross checkpoint 0 PlayerCheck", "cross checkpoint 0 PlayerCheck", "cross checkpoint 2 PlayerCheck");
         Assert.Equal("200", TextOf("ScoreText"));
         Assert.Equal(200, ObscuredPrefs.GetInt("Cash"));
         Assert.Equal("1/4", TextOf("PositionText"));
@@ -246,7 +247,7 @@ public class GameTests : IDisposable
     public void Job11_ValidatorsCountLapsAndPutASkippedCheckpointBackInStep()
     {
         StartRace();
-        Play("cross checkpoint 0 PlayerCheck", "cross validator 0 PlayerCheck");
+        Play("cross checkpoint 0 PlayerCheck", "cross validator 0 PlayerCheck", "cross validator 0 PlayerCheck");
         Assert.Equal("Lap 1/2", TextOf("LapText"));
         Play("cross validator 1 PlayerCheck");
         Assert.Equal("Missed 1", TextOf("MissedCheckpointsText"));
@@ -260,8 +261,8 @@ public class GameTests : IDisposable
     public void Job12_OpponentsMoveThePlacesAndFinishInArrivalOrder()
     {
         StartRace();
-        // An opponent misses a hit at random now and then.
-        for (int i = 0; i < 200 && PositioningSystem.Instance.Positions.Count == 0; i++) Play("cross checkpoint 0 OpponentOne");
+        // An opponent misses a hit at random now and then, and must come round to that checkpoint again.
+        for (int i = 0; i < 200 && PositioningSystem.Instance.Positions.Count == 0; i++) Play("cross checkpoint " + i % 4 + " OpponentOne");
         Assert.Equal(new[] { "OpponentOne" }, PositioningSystem.Instance.Positions);
         Assert.Equal("2/4", TextOf("PositionText"));
         DriveLap("PlayerCheck");
