@@ -11,7 +11,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, then the rules they rest on. Each plays the game through the
+/// One test for each part of the game, then the rules they rest on. Each plays the game through the
 /// example's commands and scenes, with a save file of its own.
 /// </summary>
 public class GameTests : IDisposable
@@ -69,7 +69,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job1_BootKeepsItselfAndLoadsTheMenuAfterTwoSeconds()
+    public void BootKeepsItselfAndLoadsTheMenuAfterTwoSeconds()
     {
         Host.Start();
         GameObject boot = Find("PlayerPreferences");
@@ -82,7 +82,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job2_CareerSlidesToTrackSelectionAndMenuSlidesBack()
+    public void CareerSlidesToTrackSelectionAndMenuSlidesBack()
     {
         StartMenu(0);
         Play("tap Career", "wait 1");
@@ -97,7 +97,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job3_AnUnlockedTrackShowsNextAndALockedOneTheLockedPanel()
+    public void AnUnlockedTrackShowsNextAndALockedOneTheLockedPanel()
     {
         ObscuredPrefs.SetInt("T1UL", 1);
         StartMenu(0);
@@ -126,7 +126,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job4_CarChoiceShowsThePriceAndPlayOrTheBuyPanel()
+    public void CarChoiceShowsThePriceAndPlayOrTheBuyPanel()
     {
         StartMenu(0);
         Play("tap Career", "tap NextBtn", "wait 1");
@@ -145,7 +145,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job5_ABoughtCarAndTheCashLeftOutliveARestart()
+    public void ABoughtCarAndTheCashLeftOutliveARestart()
     {
         StartMenu(6000);
         Play("tap Career", "tap NextBtn", "swipe left", "tap Buy");
@@ -172,7 +172,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job6_TotalCashFollowsThePlayersCash()
+    public void TotalCashFollowsThePlayersCash()
     {
         StartMenu(700);
         Play("tap Career", "tap NextBtn");
@@ -196,7 +196,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job7_QuitFadesInNoFadesOutAndYesEndsTheGame()
+    public void QuitFadesInNoFadesOutAndYesEndsTheGame()
     {
         AssertPanelFadesInAndOut("Quit", "Quit_Panel", "No");
         Play("tap Quit", "tap Yes");
@@ -204,13 +204,13 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job8_SettingsFadesInAndCloseHidesIt()
+    public void SettingsFadesInAndCloseHidesIt()
     {
         AssertPanelFadesInAndOut("Settings", "Settings_Panel", "Close");
     }
 
     [Fact]
-    public void Job9_PlayLoadsTheChosenTracksRace()
+    public void PlayLoadsTheChosenTracksRace()
     {
         ObscuredPrefs.SetInt("T1UL", 1);
         StartMenu(0);
@@ -220,7 +220,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job10_CheckpointsScoreAndAFirstFinishOpensTheNextTrack()
+    public void CheckpointsScoreAndAFirstFinishOpensTheNextTrack()
     {
         StartRace();
         // Back through the same checkpoint, or one out of order, counts nothing.
@@ -244,7 +244,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job11_ValidatorsCountLapsAndPutASkippedCheckpointBackInStep()
+    public void ValidatorsCountLapsAndPutASkippedCheckpointBackInStep()
     {
         StartRace();
         Play("cross checkpoint 0 PlayerCheck", "cross validator 0 PlayerCheck", "cross validator 0 PlayerCheck");
@@ -258,7 +258,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job12_OpponentsMoveThePlacesAndFinishInArrivalOrder()
+    public void OpponentsMoveThePlacesAndFinishInArrivalOrder()
     {
         StartRace();
         // An opponent misses a hit at random now and then, and must come round to that checkpoint again.
@@ -274,7 +274,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Job13_TheEffectGoesWhenItsParticlesEndOrIsOnlyDeactivated()
+    public void TheEffectGoesWhenItsParticlesEndOrIsOnlyDeactivated()
     {
         StartRace();
         GameObject effect = Find("Effect");
