@@ -279,27 +279,27 @@ public class SelectionScreen : MonoBehaviour
 
         if (GuiController.Instance.carNumber == 0)
         {
-          CarPriceTag.text = carPrices[0].ToString();
+          CarPriceTag.text = carPrices[0];
           // Reloads the stored unlock flag into the stats object each frame, so a stored key named
           // "C{carNumber}UL" is the source of truth.
           PlayerPreferences.Instance.PSObject.carOneUnlocked = ObscuredPrefs.GetInt("C" + GuiController.Instance.carNumber + "UL");
         }else if (GuiController.Instance.carNumber == 1)
         {
-            CarPriceTag.text = "$"+carPrices[1].ToString();
+            CarPriceTag.text = "$"+carPrices[1];
            PlayerPreferences.Instance.PSObject.carTwoUnlocked =  ObscuredPrefs.GetInt("C" + GuiController.Instance.carNumber + "UL");
         }else if (GuiController.Instance.carNumber == 2)
         {
-             CarPriceTag.text = "$"+carPrices[2].ToString();
+             CarPriceTag.text = "$"+carPrices[2];
              PlayerPreferences.Instance.PSObject.carThreeUnlocked =  ObscuredPrefs.GetInt("C" + GuiController.Instance.carNumber + "UL");
         }else if (GuiController.Instance.carNumber == 3)
         {
-             CarPriceTag.text = "$"+carPrices[3].ToString();
+             CarPriceTag.text = "$"+carPrices[3];
              PlayerPreferences.Instance.PSObject.carFourUnlocked =  ObscuredPrefs.GetInt("C" + GuiController.Instance.carNumber + "UL");
         }
         else
         {
             // Car numbers outside 0..3 show the first entry as their price text.
-            CarPriceTag.text= carPrices[0].ToString();
+            CarPriceTag.text= carPrices[0];
         }
 
         CarBuyManager();
